@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class hive : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Zeroed every frame so the hive holds still relative to whatever it is parented to.
+		rigidbody2D.velocity = new Vector2(0f, 0f);
+	}
+
+	void OnEnable(){
+		// Children without a boardTrain method are skipped quietly.
+		foreach(Transform child in this.gameObject.transform){
+			child.gameObject.SendMessage("boardTrain",
+				SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}
