@@ -4,7 +4,7 @@ public class swarm : MonoBehaviour {
 	/// <summary>
 	/// Find matches names exactly, so this must match the name the player takes on, "Zenith".
 	/// </summary>
-	public string targetName = "zenith";
+	public string targetName = "Zenith";
 	public float speed = 1;
 	public int wait = 15;
 	int counter;
