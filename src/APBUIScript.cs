@@ -123,6 +123,7 @@ public class APBUIScript : MonoBehaviour {
 
 	//Everything done here is done by OnDeath.
 	public void onDeath(life lifeObj){
+		deathCount++;
 		//decrement life
 		if(playerLivesLeft>0){
 			playerLivesLeft--;
