@@ -203,6 +203,7 @@ public class life : MonoBehaviour {
 			// listeners may react to.
 			onGlanceCallbackNotify();
 		}
+		gameObject.SendMessage("onDealDamage", SendMessageOptions.DontRequireReceiver);
 		notifyAll ();
 	}
 	
