@@ -22,14 +22,14 @@ static class Host {
 		Loop.Frame();
 	}
 
-	// Fires once and returns how many bullets the shot held, then waits out the gun's cooldown.
+	// Fires once and returns how many bullets the shot held, then waits until their TTL has run out.
 	public static int Shot() {
 		int before = Count("bullet(Clone)");
 		Loop.SetAxis("Fire1", 1);
 		Loop.Frame();
 		Loop.SetAxis("Fire1", 0);
 		int fired = Count("bullet(Clone)") - before;
-		Loop.Frame(7);
+		Loop.Frame(40);
 		return fired;
 	}
 

@@ -36,7 +36,6 @@ public class Jobs {
 		Ship().SendMessage("magicUpMessage");
 		// No bullet2 is set: the two-bullet shot falls back to bullet.
 		Assert.Equal(2, Shot());
-		Loop.Frame(40);
 		Assert.Equal(0, Count("bullet(Clone)"));
 		Assert.Equal(3, Count("bullet death(Clone)"));
 	}
@@ -265,6 +264,11 @@ public class Jobs {
 		Assert.Equal(-4, acid.GetComponent<Rigidbody2D>().velocity.x, 3);
 		Assert.Equal(0, acid.GetComponent<Rigidbody2D>().velocity.y, 3);
 		Assert.Equal(Quaternion.AngleAxis(270, Vector3.forward), acid.transform.rotation);
+		// With no ship it flies straight up.
+		Ship().name = "away";
+		enemy.SendMessage("Fire");
+		Loop.Frame(2);
+		Assert.Equal(new Vector2(0, 4), Object.FindObjectsOfType<acidbullet>()[1].rigidbody2D.velocity);
 		Kill(enemy.gameObject);
 		Assert.True(track == null);
 	}
