@@ -87,8 +87,11 @@ public static class Program {
 
 	// The physics engine's part: a contact when the two come close.
 	static void TouchNear(GameObject a, GameObject b) {
+		if (b == null) {
+			return;
+		}
 		Vector3 apart = a.transform.position - b.transform.position;
-		if (b != null && Math.Abs(apart.x) < 0.25f && Math.Abs(apart.y) < 0.25f) {
+		if (Math.Abs(apart.x) < 0.25f && Math.Abs(apart.y) < 0.25f) {
 			Level.Touch(a, b);
 		}
 	}
