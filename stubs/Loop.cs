@@ -98,7 +98,7 @@ namespace Standin {
 			foreach (MonoBehaviour behaviour in g.components.OfType<MonoBehaviour>().ToList()) {
 				Wake(g, behaviour);
 			}
-			foreach (Transform child in g.transform) {
+			foreach (Transform child in g.transform.children.ToList()) {
 				Wake(child.gameObject);
 			}
 		}
@@ -158,7 +158,7 @@ namespace Standin {
 			foreach (MonoBehaviour behaviour in g.components.OfType<MonoBehaviour>().ToList()) {
 				Call(behaviour, "OnDestroy");
 			}
-			foreach (Transform child in g.transform) {
+			foreach (Transform child in g.transform.children.ToList()) {
 				Remove(child.gameObject);
 			}
 			g.transform.parent = null;

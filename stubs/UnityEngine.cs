@@ -212,9 +212,12 @@ namespace UnityEngine {
 			return children[index];
 		}
 
-		// Walks a copy, so the loop body may re-parent or destroy the children.
+		// Walks the children by index, as the engine does: a destroyed child stays until the frame
+		// ends, and a child re-parented in the loop body lets the next one slip into its place.
 		public IEnumerator GetEnumerator() {
-			return children.ToList().GetEnumerator();
+			for (int i = 0; i < children.Count; i++) {
+				yield return children[i];
+			}
 		}
 	}
 

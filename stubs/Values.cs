@@ -55,6 +55,10 @@ namespace UnityEngine {
 		public Vector3(float x, float y) : this(x, y, 0) {
 		}
 
+		public static Vector3 zero {
+			get { return new Vector3(0, 0, 0); }
+		}
+
 		public static Vector3 forward {
 			get { return new Vector3(0, 0, 1); }
 		}
