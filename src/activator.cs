@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 
 /// <summary>
 /// Keeps its children inactive until the named collider passes, then wakes them.
@@ -30,7 +31,7 @@ public class activator : MonoBehaviour {
 
 	void ActivateChildren()
 	{
-		foreach(Transform childTransform in this.gameObject.transform){
+		foreach(Transform childTransform in this.gameObject.transform.Cast<Transform>().ToArray()){
 			childTransform.gameObject.SetActive(true);
 			childTransform.parent = null;
 		}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 
 /// <summary>
 /// Hive that reports its health to the animator and releases its children when destroyed.
@@ -30,8 +31,8 @@ public class beehive : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		//Loop through children transforms.
-		foreach(Transform childTransform in transform){
+		//Loop through a copy of the children, since unparenting shifts the rest.
+		foreach(Transform childTransform in transform.Cast<Transform>().ToArray()){
 			//Fetch object, load message
 			childTransform.gameObject.SendMessage("hiveDestroyed", SendMessageOptions.DontRequireReceiver);
 			// Children are unparented so they survive the hive's destruction.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 
 public class hive : MonoBehaviour {
 
@@ -14,8 +15,9 @@ public class hive : MonoBehaviour {
 	}
 
 	void OnEnable(){
-		// Children without a boardTrain method are skipped quietly.
-		foreach(Transform child in this.gameObject.transform){
+		// Children without a boardTrain method are skipped quietly. A copy is walked, since
+		// boarding unparents each child.
+		foreach(Transform child in this.gameObject.transform.Cast<Transform>().ToArray()){
 			child.gameObject.SendMessage("boardTrain",
 				SendMessageOptions.DontRequireReceiver);
 		}
