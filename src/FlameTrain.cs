@@ -158,6 +158,11 @@ public class FlameTrain : MonoBehaviour {
 
 	Vector3 trackDirection()
 	{
+		//If Tracker doesn't exist, remedy; with no target, hold still.
+		if(Tracker == null)
+			renewTargetTracker();
+		if(Tracker == null)
+			return Vector3.zero;
 		//Calculate vector.
 		Vector3 trackVector = Tracker.transform.position - this.transform.position;
 		//Strip Y and Z
@@ -181,9 +186,11 @@ public class FlameTrain : MonoBehaviour {
 	//Calculate distance from target to flametrain along centerline.
 	float distanceToTarget()
 	{
-		//If Tracker doesn't exist, remedy.
+		//If Tracker doesn't exist, remedy; with no target, never within threshold.
 		if(Tracker == null)
 			renewTargetTracker();
+		if(Tracker == null)
+			return float.MaxValue;
 
 		//Return X distance between target and enemy, without height.
 		return Mathf.Abs(transform.position.x - Tracker.transform.position.x);

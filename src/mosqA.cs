@@ -90,6 +90,9 @@ public class mosqA : MonoBehaviour
 
         //Get GameObject to Target
         GameObject targetObject = GameObject.Find(targetName);
+        //Without a target, charge straight as without autoAim.
+        if (targetObject == null)
+            return new Vector2(chargeSpeedHorizontal, -chargeSpeedVertical);
 
         //Get position of Target
         Transform targetTransform = (Transform)targetObject.GetComponent("Transform");

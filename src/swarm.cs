@@ -33,8 +33,11 @@ public class swarm : MonoBehaviour {
 	}
 
 	Vector3 track(){
-		// Find returns null when nothing has the name, as after the player is renamed on death.
+		// Find returns null when nothing has the name, as after the player is renamed on death;
+		// then the swarm holds still.
 		GameObject target = GameObject.Find (targetName);
+		if(target == null)
+			return Vector3.zero;
 		Transform transformTarget = (Transform)target.GetComponent("Transform");
 		Vector3 posTarget = transformTarget.position;
 
