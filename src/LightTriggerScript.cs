@@ -13,8 +13,8 @@ public class LightTriggerScript : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D coll)
 	{
 
-		//If dimming editor-specified trigger gameObject, dim.
-		if(TriggerObject.name == TriggerName){
+		//If the entering object has the editor-specified trigger name, dim.
+		if(coll.gameObject.name == TriggerName){
 			dimLights(dimDirectionalLight);
 		}
 	}
