@@ -127,7 +127,8 @@ public class APBUIScript : MonoBehaviour {
 		//decrement life
 		if(playerLivesLeft>0){
 			playerLivesLeft--;
-			RespawnPlayer();
+			if(playerLivesLeft>0)
+				RespawnPlayer();
 			lives.text = playerLivesLeft.ToString();
 		}
 

@@ -146,7 +146,7 @@ public class life : MonoBehaviour {
 		else {
 			if(uiPowerBonus == null)
 			{
-				uiPowerBonus = GameObject.Find("APBUI").GetComponent<APBUIScript>();
+				uiPowerBonus = UnityEngine.Object.FindObjectOfType<APBUIScript>();
 			}
 			spawnObject(scoreUpFlare, 0f, 0f);
 			if(uiPowerBonus != null)
@@ -176,6 +176,7 @@ public class life : MonoBehaviour {
 
 	public void collideRegisterHandshake(life lifeObj){
 			addBuffer(lifeObj);
+			buffer = registerDamage;
 	}
 
 	void addBuffer(life lifeObj){

@@ -159,7 +159,7 @@ public class weapon : MonoBehaviour {
 	void magicUpThree(){
 		if(uiPowerBonus == null)
 		{
-			uiPowerBonus = GameObject.Find("APBUI").GetComponent<APBUIScript>();
+			uiPowerBonus = Object.FindObjectOfType<APBUIScript>();
 		}
 		spawnObject(scoreUpFlare, 0f, 0f);
 		if(uiPowerBonus != null)
@@ -204,7 +204,7 @@ public class weapon : MonoBehaviour {
 		else{
 			if(uiPowerBonus == null)
 			{
-				uiPowerBonus = GameObject.Find("APBUI").GetComponent<APBUIScript>();
+				uiPowerBonus = Object.FindObjectOfType<APBUIScript>();
 			}
 			spawnObject(scoreUpFlare, 0f, 0f);
 			if(uiPowerBonus != null)
