@@ -193,8 +193,14 @@ public class Jobs {
 	public void Serpent_aims_lunges_is_stunned_on_a_miss_and_its_death_ends_the_stage() {
 		Level level = new Level();
 		life head = Serpent(level);
-		Lunge();
 		GameObject track = GameObject.Find("FlameTrack");
+		// With no ship it aims at nothing and holds still until one comes.
+		Loop.Frame(2);
+		Ship().name = "away";
+		Loop.Frame(30);
+		Assert.Equal(0, track.GetComponent<Rigidbody2D>().velocity.x);
+		GameObject.Find("away").name = "Zenith";
+		Lunge();
 		Assert.True(Mathf.Abs(track.transform.position.x - Ship().transform.position.x) < 0.2f);
 		Assert.True(head.invulnerable);
 		GameObject.Find("FlameTrain").SendMessage("onPlayerMiss");
@@ -238,6 +244,13 @@ public class Jobs {
 		Vector2 velocity = mosquito.rigidbody2D.velocity;
 		Assert.Equal(-5, velocity.y);
 		Assert.InRange(velocity.x, -4.9f, -0.1f);
+		// With no ship it charges straight down-right.
+		Ship().name = "away";
+		mosquito = Mosquito(1);
+		Loop.Frame();
+		mosquito.SendMessage("charge");
+		Loop.Frame();
+		Assert.Equal(new Vector2(5, -5), mosquito.rigidbody2D.velocity);
 	}
 
 	[Fact]
@@ -286,6 +299,7 @@ public class Jobs {
 		nest.AddComponent<Rigidbody2D>().velocity = new Vector2(1, 1);
 		nest.AddComponent<hive>();
 		swarm bee = Level.Add<swarm>("bee", nest);
+		swarm bee2 = Level.Add<swarm>("bee", nest);
 		Loop.Frame(3);
 		Assert.Null(chaser.transform.parent);
 		Assert.Equal(0, chaser.rigidbody2D.velocity.x);
@@ -294,6 +308,7 @@ public class Jobs {
 		Assert.Equal(-2, chaser.rigidbody2D.velocity.x, 3);
 		nest.SetActive(true);
 		Assert.Same(level.train.transform, bee.transform.parent);
+		Assert.Same(level.train.transform, bee2.transform.parent);
 		Loop.Frame();
 		Assert.Equal(0, nest.GetComponent<Rigidbody2D>().velocity.x);
 
@@ -303,7 +318,8 @@ public class Jobs {
 		hiveLife.gameObject.AddComponent<beehive>();
 		hiveLife.gameObject.AddComponent<BoxCollider2D>();
 		swarm worker = Level.Add<swarm>("worker", hiveLife.gameObject);
-		worker.wait = 1000;
+		swarm worker2 = Level.Add<swarm>("worker", hiveLife.gameObject);
+		worker.wait = worker2.wait = 1000;
 		life hitter = Enemy("hitter", 99);
 		Loop.Frame(3);
 		Level.Touch(hiveLife.gameObject, hitter.gameObject);
@@ -314,6 +330,12 @@ public class Jobs {
 		Assert.True(worker != null);
 		Assert.Null(worker.transform.parent);
 		Assert.Equal(2, worker.speed);
+		Assert.True(worker2 != null);
+		Assert.Equal(2, worker2.speed);
+		// With no ship the swarm holds still.
+		Ship().name = "away";
+		Loop.Frame();
+		Assert.Equal(0, chaser.rigidbody2D.velocity.x);
 	}
 
 	internal static popper Popper(GameObject parent, int cooldown, params string[] magazine) {
@@ -389,10 +411,12 @@ public class Jobs {
 		LightTriggerScript lights = Level.Add<LightTriggerScript>("Light Trigger", null);
 		lights.gameObject.AddComponent<BoxCollider2D>();
 		lights.lightController = Level.Add<Animator>("Lights", null);
-		lights.TriggerObject = lights.gameObject;
-		lights.TriggerName = "Light Trigger";
+		lights.TriggerName = "Zenith";
 		lights.dimDirectionalLight = true;
 		Loop.Frame(2);
+		// Only the named object entering dims them.
+		Level.Touch(Enemy("enemy", 5).gameObject, lights.gameObject);
+		Assert.False(lights.lightController.GetBool("dimLights"));
 		Level.Touch(Ship(), lights.gameObject);
 		Assert.True(lights.lightController.GetBool("dimLights"));
 		Assert.True(Ship().transform.GetChild(0).gameObject.activeSelf);
