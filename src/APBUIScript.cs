@@ -194,7 +194,6 @@ public class APBUIScript : MonoBehaviour {
 
 	//Used to spawn things, such as players.
 	GameObject spawnObject(GameObject spawnObj, float xLoc, float yLoc, float zLoc){
-		GameObject instantiatedObj = (GameObject)Instantiate(spawnObj, transform.position + new Vector3(xLoc,yLoc, zLoc), transform.rotation);
-		return instantiatedObj;
+		return (GameObject)Instantiate(spawnObj, transform.position + new Vector3(xLoc,yLoc, zLoc), transform.rotation);
 	}
 }
