@@ -9,7 +9,7 @@ public class acidbullet : MonoBehaviour {
 
 	public float speed = 4.0f;
 
-	Vector2 dir = new Vector2(0.0f, 0.0f);
+	Vector2 dir = Vector2.zero;
 
 	Quaternion rot = new Quaternion(0.0f,0.0f,0.0f,0.0f);
 	

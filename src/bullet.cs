@@ -11,7 +11,7 @@ public class bullet : MonoBehaviour
     /// </summary>
     public int TTL;
     public float speed = 2.0f;
-    private Vector2 moveVector = new Vector2(0, 0);
+    private Vector2 moveVector = Vector2.zero;
 
 	// Use this for initialization
 	void Start ()

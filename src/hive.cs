@@ -11,7 +11,7 @@ public class hive : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Zeroed every frame so the hive holds still relative to whatever it is parented to.
-		rigidbody2D.velocity = new Vector2(0f, 0f);
+		rigidbody2D.velocity = Vector2.zero;
 	}
 
 	void OnEnable(){

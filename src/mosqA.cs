@@ -18,7 +18,7 @@ public class mosqA : MonoBehaviour
     delegate void Move();
     Move move;
 
-    private Vector2 moveVector = new Vector2(0, 0);
+    private Vector2 moveVector = Vector2.zero;
     private Animator anim;
 
     public bool autoAim = true;
@@ -61,7 +61,7 @@ public class mosqA : MonoBehaviour
         if (newState == mosqStates.prepare && this.mosqState != mosqStates.prepare)
         {
             this.mosqState = mosqStates.prepare;
-            moveVector = new Vector2(0, 0);
+            moveVector = Vector2.zero;
             this.anim.SetTrigger("PrepCharge");
         }
         if(newState == mosqStates.entrance && this.mosqState != mosqStates.entrance)
